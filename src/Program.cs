@@ -11,6 +11,7 @@ namespace PopGame
         {
             using (PopGame game = new PopGame())
             {
+                game.Components.Add(new PhoneStandIn(game));
                 game.Run();
             }
         }
