@@ -123,8 +123,6 @@ namespace PopGame
 
             GraphicsDevice.Clear(Color.Black);
 
-            GraphicsDevice.Clear(Color.Black);
-
             spriteBatch.Begin();
 
             foreach (ISprite p in gameSprites)
