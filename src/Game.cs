@@ -161,8 +161,7 @@ namespace PopGame
 
             public void Update(PopGame game)
             {
-                TouchCollection touchCollection = game.Touches;
-                foreach (TouchLocation tl in touchCollection)
+                foreach (TouchLocation tl in game.Touches)
                 {
                     if (tl.State == TouchLocationState.Pressed)
                     {
